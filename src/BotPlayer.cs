@@ -362,8 +362,8 @@ public class BotPlayer : MonoBehaviour {
 			float distc = Vector3.Distance (CurrentSol [i], transform.position);
 			if (distc < 0.5f) {
 				// Fraction of the current path done, e.g. index 5 of 11 points gives 0.5; a
-				// one-point path divides by zero.
-				PercentTosol = (float)i / (float)(CurrentSol.Count - 1);
+				// one-point path is done.
+				PercentTosol = CurrentSol.Count > 1 ? (float)i / (float)(CurrentSol.Count - 1) : 1f;
 				break;
 			}
 		}
@@ -448,7 +448,7 @@ public class BotPlayer : MonoBehaviour {
 					KeyColl = true;
 					Lock1 = false;
 					Lock2 = true;
-				} else if (!KeepMoving ()) {
+				} else if (!InMz || !KeepMoving ()) {
 					if (DivrtB) {
 						DivrtB = false;
 						DivertLst.Add (prevPos);
