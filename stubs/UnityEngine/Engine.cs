@@ -35,6 +35,8 @@ namespace UnityEngine {
 			for (int i = 0; i < Mathf.RoundToInt (seconds / Time.deltaTime); i++) Frame ();
 		}
 		public static void Frame () {
+			// A frame takes a little real time while a request is out, so that the network can answer.
+			if (Routines.Exists (r => r.Current is WWW w && !w.isDone)) System.Threading.Thread.Sleep (1);
 			time += Time.deltaTime;
 			foreach (MonoBehaviour b in Behaviours.ToArray ())
 				if (Live (b) && !b.started) { b.started = true; Call (b, "Start"); }
