@@ -58,8 +58,8 @@ static class Program {
 		}
 		if (scene == "game") {
 			GameObject bot = Named ("Bot");
-			int cl = Named ("Maze").GetComponent<MazeGen> ().Clmns;
-			s.Append (" opponent at col " + (Mathf.RoundToInt (bot.transform.position.x) + cl / 2) + " row " + Mathf.RoundToInt (bot.transform.position.z));
+			(int col, int row) = CellOf (bot.transform.position, Named ("Maze").GetComponent<MazeGen> ().Clmns);
+			s.Append (" opponent at col " + col + " row " + row);
 			s.Append (bot.GetComponent<SpriteRenderer> ().enabled ? ", visible" : ", invisible");
 			s.Append (Named ("BotKeyIcon").GetComponent<Image> ().color.Equals (Color.green) ? ", has key" : ", no key");
 			s.Append (", bar " + Named ("Bar").GetComponent<Image> ().fillAmount.ToString ("0.00", CultureInfo.InvariantCulture));
@@ -69,6 +69,9 @@ static class Program {
 		s.Append (" | hero " + PlayerPrefs.GetInt ("Char") + ", level " + PlayerPrefs.GetInt ("Diffc"));
 		return s.ToString ();
 	}
+
+	/// <summary>Column Clmns/2 stands at x = 0, row 0 at z = 0.</summary>
+	static (int col, int row) CellOf (Vector3 p, int clmns) => (Mathf.RoundToInt (p.x) + clmns / 2, Mathf.RoundToInt (p.z));
 
 	/// <summary>Top row first: # walls, o lit hint cells, K key, E exit, F fire, B the opponent.</summary>
 	static string Map () {
@@ -88,8 +91,7 @@ static class Program {
 			g [r, c] = cell.Key ? 'K' : cell.Exit ? 'E' : cell.CenterSP.enabled ? 'o' : ' ';
 		}
 		foreach ((string name, char mark) in new[] { ("Fire", 'F'), ("BlueFire", 'F'), ("Bot", 'B') }) {
-			Vector3 p = Named (name).transform.position;
-			int r = Mathf.RoundToInt (p.z), c = Mathf.RoundToInt (p.x) + cl / 2;
+			(int c, int r) = CellOf (Named (name).transform.position, cl);
 			if (r >= 0 && r < rw && c >= 0 && c < cl) g [2 * r + 1, 2 * c + 1] = mark;
 		}
 		StringBuilder s = new StringBuilder ();

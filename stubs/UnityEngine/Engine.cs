@@ -38,9 +38,10 @@ namespace UnityEngine {
 			// A frame takes a little real time while a request is out, so that the network can answer.
 			if (Routines.Exists (r => r.Current is WWW w && !w.isDone)) System.Threading.Thread.Sleep (1);
 			time += Time.deltaTime;
-			foreach (MonoBehaviour b in Behaviours.ToArray ())
+			MonoBehaviour[] behaviours = Behaviours.ToArray ();
+			foreach (MonoBehaviour b in behaviours)
 				if (Live (b) && !b.started) { b.started = true; Call (b, "Start"); }
-			foreach (MonoBehaviour b in Behaviours.ToArray ())
+			foreach (MonoBehaviour b in behaviours)
 				if (Live (b) && b.started) Call (b, "Update");
 			foreach (var i in Invokes.ToArray ()) {
 				if (time < i.at) continue;
