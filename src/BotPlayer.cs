@@ -139,8 +139,8 @@ public class BotPlayer : MonoBehaviour {
 		transform.position = OrigPos;
 	}
 	/// <summary>
-	/// Starts one step only when no step is running; a blocked move that was a detour re-arms the
-	/// pause timer so the bot does not stall.
+	/// Starts one step only when no step is running; a blocked move that was a detour is dropped
+	/// and re-arms the pause timer so the bot does not stall.
 	/// </summary>
 	void MoveP (int Dir){ //  0 up, 1 down, 2 right , 3 left
 		if (!Lock1) { 
@@ -152,6 +152,7 @@ public class BotPlayer : MonoBehaviour {
 			} else{
 				if (DivrtB) {
 					DivrtB = false;
+					Reverting = false;
 					Lock2 = true;
 				}
 			}

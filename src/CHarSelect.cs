@@ -18,12 +18,13 @@ public class CHarSelect : MonoBehaviour {
 		ChangeChar ();
 	}
 	void ChangeChar (){
-		// Reselects the saved tile on load; the first tile means the default hero 0.
+		// Reselects the saved tile on load; the first tile sets the default hero 0 only when it is
+		// the saved tile, whichever tile starts first.
 		if (transform.GetSiblingIndex () != 0) {
 			if (transform.GetSiblingIndex () == PlayerPrefs.GetInt ("CharCindex")) {
 				OnMouseDown ();
 			}		
-		} else {
+		} else if (PlayerPrefs.GetInt ("CharCindex") == 0) {
 			PlayerPrefs.SetInt ("Char", 0);	
 		}
 	}

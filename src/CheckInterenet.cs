@@ -34,6 +34,7 @@ public class CheckInterenet : MonoBehaviour {
 			ConnDis (!Connected);
 		}
 		PrevConn = Connected;
+		www.Dispose ();
 	}
 	void ConnDis (bool conn){
 		NoIntObj.SetActive (conn);

@@ -51,7 +51,6 @@ public class Hint : MonoBehaviour {
 		PlayerPrefs.SetInt ("Hints", PlayerPrefs.GetInt ("Hints") + 1);
 	}
 	public void ShowSolHint () {
-		PlayerPrefsFunc ();
 		if (mazeGenSc.KeyB) {
 			KeySolShown = true;
 			// Key route shows in two halves; the second half stays until the key is collected.
@@ -80,6 +79,7 @@ public class Hint : MonoBehaviour {
 				}
 			}	
 		}
+		PlayerPrefsFunc ();
 		int endVal = 0;
 		int endVal2 = 0;
 		// The first half covers Count/2+1 cells, overlapping the second half by one.

@@ -116,6 +116,13 @@ public class GameTests {
 		Assert.Equal ((0.8f, 0.5f), (Get<Image> ("Hero2").color.a, Get<Image> ("Hero1").color.a));
 		Intro ();
 		Assert.Equal ((6, 0.8f), (PlayerPrefs.GetInt ("Char"), Get<Image> ("Hero2").color.a));
+		// The first tile may start after the saved one: the saved hero stays.
+		Scenes.Intro ();
+		Host.Find ("Hero0").SetActive (false);
+		Host.Frame ();
+		Host.Find ("Hero0").SetActive (true);
+		Host.Frame ();
+		Assert.Equal ((6, 2), (PlayerPrefs.GetInt ("Char"), PlayerPrefs.GetInt ("CharCindex")));
 		Scenes.Game ();
 		Host.Run (1.1f);
 		Assert.Equal ("hero_6", Get<Image> ("PlayerIcon").sprite.name);
@@ -157,6 +164,8 @@ public class GameTests {
 		Assert.Equal (Sorted (key), Lit ());
 		Tap ("Hint", "ShowSolHint");
 		Assert.Equal ("Collect the key to show next hint", Message);
+		// The refused hint is not counted.
+		Assert.Equal (2, PlayerPrefs.GetInt ("Hints"));
 		maze.KeyB = false;
 		Tap ("Hint", "ShowSolHint");
 		Assert.Equal (Sorted (exit.Take (exit.Count / 2 + 1)), Lit ());

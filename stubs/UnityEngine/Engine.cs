@@ -177,7 +177,7 @@ namespace UnityEngine {
 
 	/// <summary>Kept in a file per user and per program, as Unity keeps them per product.</summary>
 	public static class PlayerPrefs {
-		static string file = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.ApplicationData), "unity3d", Assembly.GetEntryAssembly ()?.GetName ().Name ?? "Maze", "prefs");
+		static string file = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "unity3d", Assembly.GetEntryAssembly ()?.GetName ().Name ?? "Maze", "prefs");
 		static Dictionary<string, int> prefs = File.Exists (file) ? File.ReadAllLines (file).Select (l => l.Split ('=')).ToDictionary (p => p [0], p => int.Parse (p [1])) : new Dictionary<string, int> ();
 		public static int GetInt (string key) => prefs.TryGetValue (key, out int v) ? v : 0;
 		public static void SetInt (string key, int value) { prefs [key] = value; Save (); }
@@ -249,14 +249,16 @@ namespace UnityEngine {
 	}
 
 	/// <summary>A real HTTP GET; .NET's default proxy follows HTTP_PROXY.</summary>
-	public class WWW {
+	public class WWW : IDisposable {
+		HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds (10) };
 		Task<HttpResponseMessage> task;
 		public WWW (string url) {
-			task = new HttpClient { Timeout = TimeSpan.FromSeconds (10) }.GetAsync (url);
+			task = client.GetAsync (url);
 		}
 		public bool isDone => task.IsCompleted;
 		public string error => !task.IsCompletedSuccessfully ? task.Exception?.GetBaseException ().Message ?? "timed out"
 			: task.Result.IsSuccessStatusCode ? null : (int)task.Result.StatusCode + " " + task.Result.ReasonPhrase;
+		public void Dispose () => client.Dispose ();
 	}
 
 	public interface ILocalUser {
