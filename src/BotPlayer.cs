@@ -364,7 +364,7 @@ public class BotPlayer : MonoBehaviour {
 			if (distc < 0.5f) {
 				// Fraction of the current path done, e.g. index 5 of 11 points gives 0.5; a
 				// one-point path is done.
-				PercentTosol = CurrentSol.Count > 1 ? (float)i / (float)(CurrentSol.Count - 1) : 1f;
+				PercentTosol = CurrentSol.Count > 1 ? (float)i / (CurrentSol.Count - 1) : 1f;
 				break;
 			}
 		}
@@ -416,7 +416,6 @@ public class BotPlayer : MonoBehaviour {
 	/// keeps moving or hands back to a pause.
 	/// </summary>
 	void Update (){
-		bool Keyb = true;
 		 if (Lock2) {
 			timerB += Time.deltaTime;
 			if (timerB >= nxtMv) {
@@ -441,7 +440,7 @@ public class BotPlayer : MonoBehaviour {
 					GameOver ();
 					Lock2 = true;
 					Lock1 = false;
-				} else if (CellScN.Key == Keyb & !KeyColl) {
+				} else if (CellScN.Key & !KeyColl) {
 					multiManager.GoVisible ();
 					BotKeyIcon.color = Color.green;
 					multiManager.PlayEnemKeySFX ();
