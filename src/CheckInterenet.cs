@@ -36,12 +36,12 @@ public class CheckInterenet : MonoBehaviour {
 		PrevConn = Connected;
 		www.Dispose ();
 	}
-	void ConnDis (bool conn){
-		NoIntObj.SetActive (conn);
+	void ConnDis (bool offline){
+		NoIntObj.SetActive (offline);
 		// Outside the intro, offline also pauses all audio and flags the manager.
 		if (!IntroScene) {
-			manager.NoInternet = conn;
-			AudioListener.pause = conn;	
+			manager.NoInternet = offline;
+			AudioListener.pause = offline;	
 		}
 	}
 	void StartInt (){
