@@ -21,11 +21,11 @@ public class FireSC : MonoBehaviour {
 		PostTrans = AllClls[Random.Range(MazeGenSc.Clmns, AllClls.Count)].GetComponent<CellSC> ().CenterSP.transform;
 		transform.position = PostTrans.position;
 		int Count = PostTrans.parent.childCount;
-		Transform chileTrans = PostTrans.parent;
+		Transform cellTrans = PostTrans.parent;
 		// Faces the fire by the first active wall child, not "Cntr"; the blue and normal sprites
 		// differ by 90 degrees.
 		for (int i = 0; i < Count; i++) {
-			GameObject childOb = chileTrans.GetChild (i).gameObject;
+			GameObject childOb = cellTrans.GetChild (i).gameObject;
 			if (childOb.name != "Cntr" && childOb.activeSelf == true) {
 				if (childOb.name == "U") {
 					if (Bfire) {
