@@ -115,9 +115,9 @@ public class Hint : MonoBehaviour {
 			TimAnm += Time.deltaTime;
 			if (TimAnm >= 0.03) {
 				// Lights one hint cell every 0.03 seconds up to AnmSolEnd.
-				SpriteRenderer sprxx = AllCellsLi [MAzeSol [AnmSolSt]].GetComponent<CellSC> ().CenterSP;
-				sprxx.color = Color.green;
-				sprxx.enabled = true;
+				SpriteRenderer cellSpr = AllCellsLi [MAzeSol [AnmSolSt]].GetComponent<CellSC> ().CenterSP;
+				cellSpr.color = Color.green;
+				cellSpr.enabled = true;
 				TimAnm = 0;
 				if (AnmSolSt >= (AnmSolEnd - 1)) {
 					lock2 = false;						
