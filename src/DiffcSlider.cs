@@ -24,7 +24,7 @@ public class DiffcSlider : MonoBehaviour {
 		float val = slider.value;
 		// Slider steps are 25 apart but the value is divided by 20, e.g. 75 gives 3, and 100 gives
 		// 5, clamped to 4.
-		lvl = (int)((val/ 20));
+		lvl = (int)(val / 20);
 		slider.value = lvl * 25;
 		if (lvl >= Diff.Length) {
 			lvl = Diff.Length - 1;		
